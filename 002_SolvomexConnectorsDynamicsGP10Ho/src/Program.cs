@@ -1,0 +1,16 @@
+using System.ServiceProcess;
+
+namespace Solvomex.Connectors.Dynamics.GP10.Host
+{
+    internal static class Program
+    {
+        private static void Main()
+        {
+            // Blocks until the service stops; meant to be launched by the service control manager.
+            ServiceBase.Run(new ServiceBase[]
+            {
+                new GP10ConnectorService()
+            });
+        }
+    }
+}
