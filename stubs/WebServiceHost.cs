@@ -12,7 +12,7 @@ namespace Solvomex.Connectors.Dynamics.GP10.Host
     {
         public WebServiceHost(Type serviceType, params Uri[] baseAddresses) : base(serviceType, baseAddresses) { }
 
-        // A WebHttpBinding endpoint for each base address, for the one implemented contract.
+        // A WebHttpBinding endpoint per base address, for the one contract.
         public new ReadOnlyCollection<ServiceEndpoint> AddDefaultEndpoints()
         {
             var contract = ImplementedContracts.Values.Single().ContractType;

@@ -47,7 +47,7 @@ namespace Solvomex.Connectors.Dynamics.GP10.Tests
             service.Pause();
             Assert.Throws<AggregateException>(() => Post("Modules", ""));
             service.Continue();
-            Assert.Matches("(?s)^200 .*Inventory.*Receivables", Post("Modules", ""));
+            Assert.Contains("Inventory</Modules><Modules>Receivables</Modules></", Post("Modules", ""));
             service.Stop();
             var log = new StreamReader(new FileStream("GP10ConnectorService.log", FileMode.Open, FileAccess.Read, FileShare.ReadWrite)).ReadToEnd();
             Assert.Matches("paused.*\n.*opened.*\n.*resumed.*\n.*closed.*\n.*stopped", log.Substring(log.LastIndexOf("Host opened")));

@@ -1,6 +1,5 @@
 using System.ServiceProcess;
 
-// log4net takes its settings from App.config.
 [assembly: log4net.Config.XmlConfigurator(Watch = true)]
 
 namespace Solvomex.Connectors.Dynamics.GP10.Host

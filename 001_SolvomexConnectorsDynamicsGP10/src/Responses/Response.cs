@@ -5,7 +5,7 @@ namespace Solvomex.Connectors.Dynamics.GP10.Responses
 {
     public class Response
     {
-        // eConnect's reason when the operation failed.
+        // eConnect's reason for a failure.
         public string Message { get; set; }
 
         public Operations Operation { get; set; }
