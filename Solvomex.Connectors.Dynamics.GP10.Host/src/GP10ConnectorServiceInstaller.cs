@@ -44,13 +44,13 @@ namespace Solvomex.Connectors.Dynamics.GP10.Host
             base.Install(stateSaver);
             // targetdir is joined without a separator, so it must end in a backslash: "C:\App\"
             // gives "C:\App\Solvomex.Connectors.Dynamics.GP10.Host.exe".
-            var value = Context.Parameters["targetdir"];
+            var targetDir = Context.Parameters["targetdir"];
             var eConnectSchemaFolderPath = Context.Parameters["Param1"];
-            var configuration = ConfigurationManager.OpenExeConfiguration(string.Format("{0}Solvomex.Connectors.Dynamics.GP10.Host.exe", value));
+            var configuration = ConfigurationManager.OpenExeConfiguration(string.Format("{0}Solvomex.Connectors.Dynamics.GP10.Host.exe", targetDir));
             // Both keys must already be in appSettings; the indexer returns null for a missing
             // key, and the assignment then throws.
             configuration.AppSettings.Settings["eConnectSchemaFolder"].Value = eConnectSchemaFolderPath;
-            configuration.AppSettings.Settings["SchemaMasterInformationXmlFile"].Value = Path.Combine(value, "Support\\SpecificSchema.xml");
+            configuration.AppSettings.Settings["SchemaMasterInformationXmlFile"].Value = Path.Combine(targetDir, "Support\\SpecificSchema.xml");
             configuration.Save();
         }
 
